@@ -8,9 +8,13 @@ public class Character_UIInitializer : System.IDisposable
 
     public Character_UIInitializer(CharacterManipulator manipulator, InspectionManager inspection, UI_Context context)
     {
-        // Model values are pushed into the UI context; the bag ends both subscriptions on dispose.
+        // Model values are pushed into the UI context; the bag ends the subscriptions on dispose.
         manipulator.CanInspect
             .Subscribe(value => context.CanInspect.Value = value)
+            .AddTo(ref _bag);
+
+        manipulator.CanInteract
+            .Subscribe(value => context.CanInteract.Value = value)
             .AddTo(ref _bag);
 
         inspection.OnInspect

@@ -24,6 +24,7 @@ public class UI_TutorialManager : MonoBehaviour
             pages[i].gameObject.SetActive(false);
         }
         gameObject.SetActive(true);
+        _currentPageIndex = 0;
         pages[0].alpha = 1;
         pages[0].gameObject.SetActive(true);
     }
@@ -74,8 +75,7 @@ public class UI_TutorialManager : MonoBehaviour
 
     public void EndTutorial()
     {
-        // Time stays frozen after the tutorial closes; something else has to restore timeScale.
-        Time.timeScale = 0;
+        Time.timeScale = 1;
         pages[_currentPageIndex].gameObject.SetActive(false);
         gameObject.SetActive(false);
         IsCompleted.Value = true;
