@@ -39,6 +39,7 @@ namespace UnityEngine
         private static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
             var copy = new GameObject(source.name, source.transform is RectTransform ? [typeof(RectTransform)] : []) { tag = source.tag };
+            // The root copy wakes only once all fields are copied; the copy keeps its local pose.
             copy._activeSelf = map.Count > 0 && source._activeSelf;
             copy.transform.SetParent(parent, false);
             map[source] = copy;
