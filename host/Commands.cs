@@ -64,7 +64,7 @@ public static class Commands
             var look = Scenes.CharacterCamera.forward;
             Console.WriteLine($"camera {live.gameObject.name} fov {live.Lens.FieldOfView:0.#}");
             Console.WriteLine($"player {Scenes.Player.transform.position} height {Scenes.Player.GetComponent<CapsuleCollider>().height:0.00} " +
-                $"yaw {MathF.Atan2(look.x, look.z) / Mathf.Deg2Rad:0} pitch {MathF.Asin(-look.y) / Mathf.Deg2Rad + 0f:0}");
+                $"yaw {MathF.Atan2(look.x, look.z) / Mathf.Deg2Rad + 0f:0} pitch {MathF.Asin(-look.y) / Mathf.Deg2Rad + 0f:0}");
             var pivot = Scenes.Pivot;
             Console.WriteLine($"inspecting {(pivot.childCount > 0 ? pivot.GetChild(0).gameObject.name : "nothing")} pivot {pivot.rotation}, flash {Scenes.Flash.intensity:0.0}");
         }

@@ -19,12 +19,13 @@ public class GameInstaller : MonoInstaller
 
     public override void InstallBindings()
     {
+        // Ticks before the input, so a key acts on what is in view in the same frame.
+        Container.BindInterfacesAndSelfTo<CharacterManipulator>().AsSingle();
         Container.BindInterfacesAndSelfTo<InputHandler>().AsSingle();
         Container.BindInterfacesAndSelfTo<CharacterMovement>().AsSingle().WithArguments(_playerRigidbody, _movementSO);
         Container.Bind<CharacterCameraControll>().AsSingle().WithArguments(_cameraSO, _characterCamera, _playerRigidbody);
         // The three cameras go in the constructor's order: character, inspection, safe.
         Container.BindInterfacesAndSelfTo<CameraController>().AsSingle().WithArguments(_characterCamera, _inspectionCamera, _safeCamera);
-        Container.BindInterfacesAndSelfTo<CharacterManipulator>().AsSingle();
         Container.BindInterfacesAndSelfTo<InspectionManager>().AsSingle().WithArguments(_inspectionPivot);
         Container.Bind<UI_Context>().AsSingle();
         Container.BindInterfacesAndSelfTo<Character_UIInitializer>().AsSingle().NonLazy();
