@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, InOutQuad, InBack, OutBack, OutBounce }
+    public enum Ease { OutQuad, InOutQuad, InBack, OutBack, OutBounce }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -60,7 +60,6 @@ namespace DG.Tweening
             if (vibrato > 0) return MathF.Sin(t * MathF.PI * vibrato) * -u;
             switch (ease)
             {
-                case Ease.Linear: return t;
                 case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * u * u;
                 case Ease.InBack: return t * t * ((back + 1) * t - back);
                 case Ease.OutBack: return 1 + u * u * ((back + 1) * u + back);
