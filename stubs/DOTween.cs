@@ -27,6 +27,8 @@ namespace DG.Tweening
 
         public void Kill() => killed = true;
 
+        private protected bool Dead => killed || link is not null && link == null;
+
         // Punch and shake: the value swings less and less and comes back to the start.
         internal Tween Swinging(int swings)
         {
@@ -37,7 +39,7 @@ namespace DG.Tweening
         // Returns true once the tween is over.
         internal virtual bool Update(float dt)
         {
-            if (killed || target is UnityEngine.Object o && o == null || link is not null && link == null) return true;
+            if (Dead || target is UnityEngine.Object o && o == null) return true;
             _set ??= start();
             elapsed += dt;
             float t = duration <= 0 ? 1 : Math.Min(elapsed / duration, 1);
@@ -93,7 +95,7 @@ namespace DG.Tweening
 
         internal override bool Update(float dt)
         {
-            if (killed || link is not null && link == null) return true;
+            if (Dead) return true;
             elapsed += dt;
             foreach (var (at, tween) in _items.ToArray())
                 if (!tween.done && elapsed >= at) tween.done = tween.Update(elapsed - at - tween.elapsed);

@@ -139,7 +139,5 @@ namespace UnityEngine
         public Vector3 origin, direction;
 
         public Ray(Vector3 origin, Vector3 direction) => (this.origin, this.direction) = (origin, direction.normalized);
-
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 }

@@ -82,7 +82,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)_components[0];
-        public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
         internal bool InScene => !_destroyed && !transform.root.gameObject._prefab;
 
@@ -136,8 +135,6 @@ namespace UnityEngine
             get => _enabled;
             set { _enabled = value; (this as MonoBehaviour)?.Refresh(); }
         }
-
-        public bool isActiveAndEnabled => _enabled && _gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

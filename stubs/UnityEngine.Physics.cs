@@ -65,8 +65,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
     }
 
     public static class Physics
@@ -146,7 +144,7 @@ namespace UnityEngine
                 }
                 if (inside || near > far) continue;
                 maxDistance = near;
-                hitInfo = new RaycastHit { collider = collider, point = ray.GetPoint(near), distance = near };
+                hitInfo = new RaycastHit { collider = collider };
             }
             return hitInfo.collider != null;
         }
