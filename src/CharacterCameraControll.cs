@@ -33,8 +33,8 @@ public class CharacterCameraControll
 
         // Yaw and pitch are accumulated here rather than read back from the transform, so clamping
         // works on unwrapped angles.
-        _yRotation += mouseDelta.x * _cameraSO.MouseSensitivity * deltaTime;
-        _xRotation -= mouseDelta.y * _cameraSO.MouseSensitivity * deltaTime;
+        _yRotation += mouseDelta.x * _cameraSO.MouseSensitivity;
+        _xRotation -= mouseDelta.y * _cameraSO.MouseSensitivity;
 
         // Pitch is limited to between minus the X limit and plus the Y limit.
         _xRotation = Mathf.Clamp(

@@ -18,7 +18,7 @@ public class InspectionManager : ITickable, System.IDisposable
 
     private bool _isInspect;
 
-    private float _rotationSpeed = 150f;
+    private float _rotationSpeed = 2.5f;
     private Subject<bool> _inspect = new Subject<bool>();
     public Observable<bool> OnInspect => _inspect;
     private DisposableBag _bag;
@@ -116,11 +116,11 @@ public class InspectionManager : ITickable, System.IDisposable
 
         if(lookInput != Vector2.zero)
         {
-            // Scaled by deltaTime: with full input at 60 fps this is 150 * 1/60 = 2.5 degrees per
-            // frame.
-            float rotX = lookInput.x * _rotationSpeed * Time.deltaTime;
+            // Mouse movement is already per frame, so it is not scaled by deltaTime: 2.5 degrees per
+            // unit.
+            float rotX = lookInput.x * _rotationSpeed;
 
-            float rotY = lookInput.y * _rotationSpeed * Time.deltaTime;
+            float rotY = lookInput.y * _rotationSpeed;
 
             Transform cameraViewTransform = _camera.transform;
 

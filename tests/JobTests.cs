@@ -70,6 +70,11 @@ public class LevelTests : GameTest
         Run("mouse 9 0 6", "frames 2");
         Assert.Equal(1, Scenes.CharacterCamera.forward.x, 2);
         Assert.Equal(1, Scenes.Player.transform.forward.x, 2);
+        // The same mouse distance at 30 frames a second turns as far back.
+        Time.captureDeltaTime = 1f / 30;
+        Run("mouse -18 0 3", "frames 1");
+        Time.captureDeltaTime = 0;
+        Assert.Equal(1, Scenes.CharacterCamera.forward.z, 2);
         Run("mouse 0 -100 30");
         Assert.Equal(-MathF.Sin(80 * Mathf.Deg2Rad), Scenes.CharacterCamera.forward.y, 2);
     }
@@ -86,7 +91,8 @@ public class LevelTests : GameTest
         Assert.True(Shown("InspectionPanel"));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Run("mouse 5 0 10 Mouse0");
-        Assert.NotEqual(1, Scenes.Pivot.rotation.w, 2);
+        var turned = Scenes.Pivot.rotation;
+        Assert.NotEqual(1, turned.w, 2);
         Run("scroll 1", "scroll 1", "scroll 1", "scroll 1", "scroll 1");
         Assert.Equal(50, live.Lens.FieldOfView);
         Run("press Escape");
@@ -94,6 +100,11 @@ public class LevelTests : GameTest
         Assert.Equal(0, Scenes.Pivot.childCount);
         Assert.False(Shown("InspectionPanel"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Run("press E");
+        Time.captureDeltaTime = 1f / 30;
+        Run("mouse 10 0 5 Mouse0");
+        Time.captureDeltaTime = 0;
+        Assert.Equal(turned.y, Scenes.Pivot.rotation.y, 3);
     }
 
     [Fact]
