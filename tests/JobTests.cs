@@ -219,5 +219,9 @@ public class LevelTests : GameTest
             Run("frames 1");
             return hint.localRotation.w < 0.9999f;
         });
+        Run("mouse 9 0 6", "frames 1");
+        var hidden = hint.localRotation;
+        Run("frames 10");
+        Assert.Equal(hidden, hint.localRotation);
     }
 }
