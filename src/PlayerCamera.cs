@@ -80,6 +80,7 @@ public class PlayerCamera : MonoBehaviour
     {
         _photos.Remove(item);
         _photoManager.DeletePhoto(item.filePath);
+        item.UnloadPreview();
     }
 
     private string CheckEvidence()

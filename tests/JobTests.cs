@@ -145,7 +145,9 @@ public class LevelTests : GameTest
         Run("drag PhotoSlot(Clone) 0 0 100 50");
         Assert.Equal(new Vector2(100, 50), ((RectTransform)cards.GetChild(1)).anchoredPosition);
         var deleted = Camera.Photos[0].filePath;
+        var preview = Camera.Photos[0].GetPreview();
         Run("click Delete", "frames 20");
+        Assert.True(preview == null);
         Assert.Equal(1, cards.childCount);
         Assert.NotEqual(deleted, Assert.Single(Camera.Photos).filePath);
         Assert.False(File.Exists(deleted));
