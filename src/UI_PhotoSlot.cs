@@ -25,7 +25,9 @@ public class UI_PhotoSlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     {
         _item = item;
         _rectTransform = GetComponent<RectTransform>();
-        _canvasGroup = GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>();
+        _canvasGroup = GetComponent<CanvasGroup>();
+        if (_canvasGroup == null)
+            _canvasGroup = gameObject.AddComponent<CanvasGroup>();
 
         _image.sprite = _item.GetPreview();
         _text.text = _item.EvidenceText;
