@@ -59,8 +59,9 @@ public class TaskManager : MonoBehaviour
 
     public void UpdateUI(bool animate = true)
     {
-        // Stops any running fade so two sequences never fight over the text alpha.
-        _textSequence?.Kill();
+        // Completes any running sequence, so two never fight over the text alpha and a cut punch
+        // leaves no scale behind.
+        _textSequence?.Kill(true);
 
         if (!animate)
         {

@@ -25,7 +25,12 @@ namespace DG.Tweening
         internal Func<Action<float>> start;
         private Action<float> _set;
 
-        public void Kill() => killed = true;
+        // Completing runs a tween still playing to its end, callbacks included.
+        public void Kill(bool complete = false)
+        {
+            if (complete && DOTween.Running.Remove(this)) Update(float.MaxValue);
+            killed = true;
+        }
 
         private protected bool Dead => killed || link is not null && link == null;
 
