@@ -68,7 +68,7 @@ public class PlayerCamera : MonoBehaviour
         {
             filePath = filePath,
             EvidenceText = taskInfo,
-            IsEvidence = taskInfo == "???" ? false : true
+            IsEvidence = taskInfo != "???"
         };
 
         newItem.LoadPreview(_photoManager);
@@ -86,10 +86,10 @@ public class PlayerCamera : MonoBehaviour
     private string CheckEvidence()
     {
         Vector3 center = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-        Ray testRay = _camera.ScreenPointToRay(center);
+        Ray ray = _camera.ScreenPointToRay(center);
 
         // Only objects within 2 units of the camera count as photographed evidence.
-        if (Physics.Raycast(testRay, out RaycastHit hit, 2))
+        if (Physics.Raycast(ray, out RaycastHit hit, 2))
         {
             if (hit.collider.gameObject.TryGetComponent(out IEvidence component))
             {
