@@ -78,7 +78,7 @@ public class InspectionManager : ITickable, System.IDisposable
 
         // Resets the pivot so each new object starts unrotated rather than inheriting the last
         // orientation.
-        _parent.transform.rotation = Quaternion.identity;
+        _parent.rotation = Quaternion.identity;
 
         var container = Object.Instantiate(obj, _parent);
 
