@@ -44,14 +44,14 @@ public class CharacterMovement : IDisposable
         if (_inputHandler.Move != Vector2.zero)
         {
             // Normalising keeps diagonal movement at the same speed as straight movement.
-            Vector2 clampedMove = _inputHandler.Move.normalized;
-            _moveDirection = _rb.transform.forward * clampedMove.y + _rb.transform.right * clampedMove.x;
+            Vector2 normalizedMove = _inputHandler.Move.normalized;
+            _moveDirection = _rb.transform.forward * normalizedMove.y + _rb.transform.right * normalizedMove.x;
 
-            Vector3 wSpeed = _moveDirection * currentSpeed;
+            Vector3 velocity = _moveDirection * currentSpeed;
             // Vertical velocity is kept, so gravity and jumps are not overwritten by walking.
-            wSpeed.y = _rb.linearVelocity.y;
+            velocity.y = _rb.linearVelocity.y;
 
-            _rb.linearVelocity = wSpeed;
+            _rb.linearVelocity = velocity;
         }
         else
         {
